@@ -25,8 +25,8 @@ namespace Fentevan.Web.VirtualServices {
         public VirtualPathProvider PathProvider { get; private set; }
 
         public VirtualServiceProvider (string rootPath, IVirtualServiceGenerator generator) {
-            Contract.Requires<ArgumentNullException>(rootPath.IsContent());
-            Contract.Requires<ArgumentNullException>(generator != null);
+            if (!rootPath.IsContent()) throw new ArgumentNullException(nameof(rootPath));
+            if (generator == null) throw new ArgumentNullException(nameof(generator));
             RootPath = rootPath;
             Generator = generator;
             MethodList = new Dictionary<MethodInfo, Tuple<VirtualService, VirtualServiceMethod>>();
@@ -37,8 +37,8 @@ namespace Fentevan.Web.VirtualServices {
         }
 
         public void Add (VirtualService service) {
-            Contract.Requires<ArgumentNullException>(service != null);
-            Contract.Requires<ArgumentNullException>(service.Name != null);
+            if (service == null) throw new ArgumentNullException(nameof(service));
+            if (service.Name == null) throw new ArgumentNullException(nameof(service));
             AddCore(service);
         }
         
