@@ -33,8 +33,11 @@ namespace Fentevan.Web.Routing {
             var routeParamsFactory = GetRouteParamsFunc(callExpr.Method.GetParameters(), callExpr.Arguments);
             // Routes build virtual paths without a leading slash, so one is added here; "items/5"
             // becomes "/items/5".
-            var virtualPath = route.GetVirtualPath(GetRequestContext(), routeParamsFactory()).VirtualPath;
-            return new Url("/" + virtualPath);
+            var virtualPathData = route.GetVirtualPath(GetRequestContext(), routeParamsFactory());
+            if (virtualPathData == null) {
+                throw new ArgumentOutOfRangeException("routeExpr", String.Format("Url expression routing expects a value for each segment of the route {0}. {1} leaves one null or empty.", route.Url, routeExpr));
+            }
+            return new Url("/" + virtualPathData.VirtualPath);
         }
         
         protected virtual Route GetRouteByMethod (MethodInfo method) {

@@ -35,6 +35,9 @@ namespace Fentevan.Web.VirtualServices {
                 return base.GetFile(virtualPath);
             }
             var serviceName = GetServiceName(virtualPath);
+            if (!ServiceList.ContainsKey(serviceName)) {
+                return null;
+            }
             return new VirtualServiceFile(virtualPath, ServiceList[serviceName], Generator);
         }
 

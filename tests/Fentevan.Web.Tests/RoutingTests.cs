@@ -125,6 +125,9 @@ namespace Fentevan.Web.Tests
             RouteRegistrar.Instance = new RouteRegistrar();
             Assert.Throws<ArgumentOutOfRangeException>(() => Url.Route<ItemController>(c => c.Show(1)));
             Assert.Throws<ArgumentOutOfRangeException>(() => RouteRegistrar.Instance.DetermineRoute((Expression<Func<int>>)(() => 1)));
+
+            RouteRegistrar.Instance.RegisterRoute(() => new ItemController(), typeof(ItemController).GetMethod("Edit"));
+            Assert.Throws<ArgumentOutOfRangeException>(() => Url.Route<ItemController>(c => c.Edit(1, Guid.Empty, null)));
         }
     }
 }

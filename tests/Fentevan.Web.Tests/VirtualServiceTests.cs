@@ -75,6 +75,7 @@ namespace Fentevan.Web.Tests
 
             Assert.True(paths.FileExists("/SVC/orderservice.ASMX"));
             Assert.False(paths.FileExists("/svc/Missing.asmx"));
+            Assert.Null(paths.GetFile("/svc/Missing.asmx"));
             string text;
             using (var reader = new StreamReader(paths.GetFile("/svc/ORDERSERVICE.asmx").Open()))
             {
