@@ -57,9 +57,8 @@ namespace Fentevan.Web
 
         public override string ToString()
         {
-            string result = this.Value;
-            Contract.Ensures(result != null);
-            return result;
+            Contract.Ensures(Contract.Result<string>() != null);
+            return this.Value;
         }
 
         /* REDIRECTION ****************************************************************************/
