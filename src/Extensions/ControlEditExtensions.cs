@@ -30,7 +30,7 @@ namespace Fentevan.Web.Extensions {
         /// After a class is removed, a single space is put back only when there was whitespace on
         /// both sides, so "a b c" minus "b" gives "a c".
         /// </summary>
-        private static readonly MatchEvaluator ClassNameMatch = m => String.Concat(m.Groups[1].Length > 0 && m.Groups[2].Length > 0 ? " " : "");
+        private static readonly MatchEvaluator ClassNameMatch = m => m.Groups[1].Length > 0 && m.Groups[2].Length > 0 ? " " : "";
 
         public static void RemoveClass (this WebControl control, string className) {
             if (className.Contains(' ')) {
