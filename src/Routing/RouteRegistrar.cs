@@ -109,11 +109,11 @@ namespace Fentevan.Web.Routing {
         protected virtual Action<TController, RouteValueDictionary> GetCallAction<TController> (MethodInfo method) {
             var controller = Expression.Parameter(typeof(TController), "controller");
             var routeParams = Expression.Parameter(typeof(RouteValueDictionary), "data");
-            var methodParams = from propInfo in method.GetParameters()
-                               let key = Expression.Constant(propInfo.Name)
+            var methodParams = from paramInfo in method.GetParameters()
+                               let key = Expression.Constant(paramInfo.Name)
                                let valIndexer = Expression.Call(routeParams, RouteParamsIndexer, key)
                                let valAsString = Expression.Convert(valIndexer, typeof(String))
-                               select GetConvertParamExpr(valAsString, propInfo.ParameterType);
+                               select GetConvertParamExpr(valAsString, paramInfo.ParameterType);
             var call = Expression.Call(controller, method, methodParams);
             var lambda = Expression.Lambda<Action<TController, RouteValueDictionary>>(call, controller, routeParams);
             return lambda.Compile();
